@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Level of object detail, lowest first.
+/// </summary>
+public enum ObjectDetail
+{
+	Low,
+	Medium,
+	High
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Languages that have recorded voice clips.
+/// </summary>
+public enum VocalLanguage
+{
+	German,
+	English,
+	French
+}
