@@ -16,9 +16,15 @@ public static class Program {
 		if (args.Length >= 1 && args[0] == "startup") {
 			Application.isEditor = false;
 			Engine.LoadScene(Scenes.StartUpScene);
-			for (int frame = 0; !Scenes.mainMenuRequested && frame < 600 * Fps; frame++) {
+			bool videoShown = false;
+			for (int frame = 1; !Scenes.mainMenuRequested && frame < 600 * Fps; frame++) {
 				Engine.RunFrame(1f / Fps);
+				if (!videoShown && GameObject.Find("VideoPlane") != null) {
+					videoShown = true;
+					Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0:0.00}s] video plane shown, intro movie playing", frame / Fps));
+				}
 			}
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0:0.00}s] movie ended", Time.time));
 			return 0;
 		}
 		int level;
