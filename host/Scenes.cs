@@ -175,6 +175,8 @@ public static class Scenes {
 
 	static void BuildLevelController() {
 		GameObject levelControllerObject = Make("LevelController");
+		// Its Start sets the gates' locks, so it must run before theirs (which hide unlocked padlocks).
+		levelControllerObject.AddComponent<LevelController>();
 		Transform root = levelControllerObject.transform;
 		for (int i = 1; i <= 15; i++) {
 			LevelInfo info = Add<LevelInfo>("level_" + i.ToString("00"), root);
@@ -219,7 +221,6 @@ public static class Scenes {
 		for (int i = 0; i < 15; i++) {
 			kuhfladen.levelKuhfladenCount[i] = 2;
 		}
-		levelControllerObject.AddComponent<LevelController>();
 	}
 
 	static void BuildAudio() {

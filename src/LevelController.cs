@@ -384,10 +384,10 @@ public class LevelController : MonoBehaviour {
 		// every frame after the last cow.
 		if (cowCount == 0){
 			GameGlobals.levelDone = true;
-			if (GameGlobals.levelIndex == 5){
+			if (GameGlobals.levelIndex == 4){
 				GameGlobals.mainGame.steamworks.SetAchievement("ACH_0004_LEVEL5DONE");
 			}
-			if (GameGlobals.levelIndex == 10){
+			if (GameGlobals.levelIndex == 9){
 				GameGlobals.mainGame.steamworks.SetAchievement("ACH_0005_LEVEL10DONE");
 			}
 			// levelGroup.Length - 1 is 14, the last level.

@@ -33,6 +33,10 @@ public static class Play {
 		GameGlobals.playerWalkingInDeepWater = false;
 		GameGlobals.playerPressureValue = 0f;
 		WithSteam(null);
+		// The savegame folder and its file cache are kept in statics; a new start has neither.
+		foreach (string field in new[] { "m_directory", "m_fileList" }) {
+			typeof(Savegames).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
 	}
 
 	/// <summary>Runs the Steam client stand-in with that game language, or none for null.</summary>

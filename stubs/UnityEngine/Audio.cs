@@ -51,10 +51,11 @@ namespace UnityEngine {
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 
-		/// <summary>Starts from the beginning, or resumes where Pause left off. Without a clip nothing plays.</summary>
+		/// <summary>Starts at time (0 after Stop; a time set before Play is kept), resumes after Pause,
+		/// restarts a playing source. Without a clip nothing plays.</summary>
 		public void Play() {
 			if (clip == null) return;
-			if (!paused) time = 0f;
+			if (isPlaying) time = 0f;
 			paused = false;
 			isPlaying = true;
 		}
