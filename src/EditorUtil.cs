@@ -27,8 +27,8 @@ public static class EditorUtil
 		
 		
 		
-		Vector3 localPosition = go.transform.localPosition;
-		Quaternion rotation = go.transform.localRotation;
+		Vector3 localPosition = go.transform.position;
+		Quaternion rotation = go.transform.rotation;
 		
 		Transform parent = go.transform.parent;
 		go.transform.parent = null;

@@ -22,9 +22,9 @@ public class MovingGate : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// The two half sines run in opposite directions at different speeds, which gives an
+		// The two quarter sines run in opposite directions at different speeds, which gives an
 		// irregular swing.
-		float value = 	( Mathf.Sin (sinIndex1) / 2) + ( Mathf.Sin (sinIndex2) / 2);
+		float value = 	( Mathf.Sin (sinIndex1) / 4) + ( Mathf.Sin (sinIndex2) / 4);
 		sinIndex1 += speed1 * Time.deltaTime % 360;
 		sinIndex2 -= speed2 * Time.deltaTime % 360;
 		

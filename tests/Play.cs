@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Starts each test as a new start of the game would: a fresh engine, data folder and game state,
-/// no Steam client, and the host's scenes registered.
+/// no Steam client, default settings, and the host's scenes registered.
 /// </summary>
 public static class Play {
 
@@ -33,6 +33,7 @@ public static class Play {
 		GameGlobals.playerWalkingInDeepWater = false;
 		GameGlobals.playerPressureValue = 0f;
 		WithSteam(null);
+		Settings.Restore();
 		// The savegame folder and its file cache are kept in statics; a new start has neither.
 		foreach (string field in new[] { "m_directory", "m_fileList" }) {
 			typeof(Savegames).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
