@@ -24,7 +24,7 @@ public class AudioManagerTests {
 
 	[Fact]
 	public void SoundsPlayWhereAskedAndAreRemovedWhenTheyEnd() {
-		Play.Main(1);
+		Play.ToMain(1);
 		Transform sam = GameObject.Find("Sam").transform;
 		GameObject flat = MasterAudio.sound2DPlay("owl", 1f, 0f);
 		GameObject placed = MasterAudio.soundPlayAtPosition("owl", new Vector3(1, 2, 3), 1f);
@@ -44,7 +44,7 @@ public class AudioManagerTests {
 
 	[Fact]
 	public void MasterChannelAndBusVolumesApply() {
-		Play.Main(1);
+		Play.ToMain(1);
 		MasterAudioController volumes = MasterAudio.masterAudioController;
 		volumes.masterVolume = 0.7f;
 		volumes.musicMasterVolume = volumes.soundFXMasterVolume = volumes.vocalMasterVolume = 0.5f;

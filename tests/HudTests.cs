@@ -16,7 +16,7 @@ public class HudTests {
 	}
 
 	static void StartLevel() {
-		Play.Main(3);
+		Play.ToMain(3);
 		hud = GameGlobals.hudDisplay;
 		Assert.True(Play.Until(() => !hud.showQuestText, 2f));
 	}

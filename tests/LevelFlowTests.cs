@@ -41,7 +41,7 @@ public class LevelFlowTests {
 
 	[Fact]
 	public void MainRunsFlashlightHealthSpeedsAndBrightness() {
-		Play.Main(2);
+		Play.ToMain(2);
 		GameObject ambient = GameGlobals.mainCameraTransform.Find("playerAmbientLight").gameObject;
 		Engine.PressKey(KeyCode.F);
 		Play.Frames(0.02f);
@@ -116,7 +116,7 @@ public class LevelFlowTests {
 
 	[Fact]
 	public void HealthGoneEndsInGameOverThenTheLevelReloads() {
-		Play.Main(3);
+		Play.ToMain(3);
 		GameGlobals.health = 0f;
 		Play.Frames(0.02f);
 		Assert.Equal(State.INIT_GAME_OVER, GameGlobals.mainGameState);

@@ -5,7 +5,7 @@ using State = GameGlobals.MainGameState;
 public class PauseMenuTests {
 
 	static void Pause() {
-		Play.Main(2);
+		Play.ToMain(2);
 		Engine.PressKey(KeyCode.Escape);
 		Play.Frames(0.02f);
 		Assert.Equal(State.PAUSE, GameGlobals.mainGameState);
@@ -19,7 +19,7 @@ public class PauseMenuTests {
 	[InlineData(false)]
 	[InlineData(true)]
 	public void EscapePausesAndContinueResumes(bool byEscape) {
-		Play.Main(2);
+		Play.ToMain(2);
 		GameGlobals.playerDisabled = byEscape;
 		Engine.PressKey(KeyCode.Escape);
 		Play.Frames(0.02f);

@@ -56,7 +56,7 @@ public static class Play {
 	}
 
 	/// <summary>Loads level n and plays until the fade-in is over.</summary>
-	public static void Main(int n = 1) {
+	public static void ToMain(int n = 1) {
 		Level(n);
 		Assert.True(Until(() => GameGlobals.mainGameState == GameGlobals.MainGameState.MAIN, 5f));
 	}

@@ -13,7 +13,7 @@ public class SoundEmitterTests {
 
 	[Fact]
 	public void SleepingDogSnoresInRangeOfTheCamera() {
-		Play.Main(1);
+		Play.ToMain(1);
 		MIVEZOAudioSource snore = Play.Find<MIVEZOAudioSource>("dog_weide_1");
 		Assert.True(snore.isPlaying);
 		Assert.True(snore.audioSource.isPlaying && snore.audioSource.loop);
