@@ -15,12 +15,19 @@ public static class Scenes {
 	public static bool mainMenuRequested;
 
 	public static void Register() {
-		Engine.RegisterScene(StartUpScene, BuildStartUp);
-		Engine.RegisterScene(GameGlobals.LevelMainGame, BuildMainGame);
-		Engine.RegisterScene(GameGlobals.LevelOuttro, () => Make("Outtro").AddComponent<HudDisplayOuttro>());
-		Engine.RegisterScene(GameGlobals.LevelMainMenu, () => {
+		Register(StartUpScene, BuildStartUp);
+		Register(GameGlobals.LevelMainGame, BuildMainGame);
+		Register(GameGlobals.LevelOuttro, () => Make("Outtro").AddComponent<HudDisplayOuttro>());
+		Register(GameGlobals.LevelMainMenu, () => {
 			mainMenuRequested = true;
 			Debug.Log("Main menu asked for; the main menu is not part of this code.");
+		});
+	}
+
+	static void Register(string name, System.Action build) {
+		Engine.RegisterScene(name, () => {
+			Debug.Log("Loading scene " + name);
+			build();
 		});
 	}
 
