@@ -53,7 +53,7 @@ public static class Scenes {
 	}
 
 	/// <summary>Four pastures, one per quarter of a 100 x 100 meadow, with a 10 m lane between them.</summary>
-	public static GameGlobals.Weide PastureAt(float x, float z) {
+	static GameGlobals.Weide PastureAt(float x, float z) {
 		if (Mathf.Abs(x - 50) < 5 || Mathf.Abs(z - 50) < 5) return GameGlobals.Weide.NONE;
 		return (GameGlobals.Weide)(1 + (x < 50 ? 0 : 1) + (z < 50 ? 0 : 2));
 	}

@@ -29,6 +29,5 @@ public class Steamworks {
 			return;
 		}
 		SteamInterface.SetAchievement(id);
-		SteamInterface.StoreStats();
 	}
 }

@@ -34,10 +34,6 @@ namespace ManagedSteam {
 			}
 			Console.WriteLine("Steam: achievement set: " + id);
 		}
-
-		public void StoreStats() {
-			Console.WriteLine("Steam: stats stored (" + achievements.Count + " achievements)");
-		}
 	}
 
 	public class SteamApps {

@@ -40,8 +40,6 @@ namespace UnityEngine {
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		/// <summary>Noted only: nothing plays until Play() is called.</summary>
-		public bool playOnAwake { get; set; } = true;
 		public float dopplerLevel { get; set; } = 1f;
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;

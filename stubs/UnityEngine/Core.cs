@@ -86,17 +86,6 @@ namespace UnityEngine {
 			foreach (Component c in comps) if (!c.destroyed && c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		// Self first, then the children depth first; only active objects.
-		public T GetComponentInChildren<T>() where T : Component {
-			if (!activeInHierarchy) return null;
-			T own = GetComponent<T>();
-			if (own != null) return own;
-			foreach (Transform child in transform.children) {
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return null;
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component {
 			List<T> list = new List<T>();
 			Collect(this, includeInactive, list);
@@ -140,12 +129,8 @@ namespace UnityEngine {
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
 
 		public Light light => go.light;

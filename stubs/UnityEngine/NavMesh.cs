@@ -3,10 +3,7 @@ namespace UnityEngine {
 	public sealed class NavMeshAgent : Behaviour {
 		public float speed { get; set; } = 3.5f;
 		public float angularSpeed { get; set; } = 120f;
-		public float acceleration { get; set; } = 8f;
 		public float baseOffset { get; set; }
-		public float stoppingDistance { get; set; }
-		public bool isStopped { get; set; }
 		public bool hasPath { get; private set; }
 		Vector3 target;
 
@@ -19,15 +16,12 @@ namespace UnityEngine {
 		/// <summary>Straight-line distance left to the destination; 0 without one.</summary>
 		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; } }
 
-		public void Stop() { isStopped = true; }
-		public void Resume() { isStopped = false; }
-
-		/// <summary>Moves speed x deltaTime toward the destination (never past it, nor into stoppingDistance)
+		/// <summary>Moves speed x deltaTime toward the destination (never past it)
 		/// and turns to face the direction of travel.</summary>
 		internal override void EngineUpdate() {
-			if (!hasPath || isStopped) return;
+			if (!hasPath) return;
 			Vector3 pos = transform.position, to = target - pos;
-			float step = Mathf.Min(speed * Time.deltaTime, to.magnitude - stoppingDistance);
+			float step = Mathf.Min(speed * Time.deltaTime, to.magnitude);
 			if (step <= 0f) return;
 			Vector3 dir = to.normalized;
 			transform.position = pos + dir * step;

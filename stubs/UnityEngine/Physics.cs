@@ -13,18 +13,12 @@ namespace UnityEngine {
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class ControllerColliderHit {
-		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get; internal set; }
-		public Transform transform { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public Vector3 moveDirection { get; internal set; }
-		public float moveLength { get; internal set; }
 	}
 
 	public class Collider : Component {
@@ -112,19 +106,14 @@ namespace UnityEngine {
 					Vector3 c = (lo + hi) * 0.5f;
 					Vector3 point = Physics.With(new Vector3(Mathf.Clamp(c.x, bb.min.x, bb.max.x), Mathf.Clamp(c.y, bb.min.y, bb.max.y),
 						Mathf.Clamp(c.z, bb.min.z, bb.max.z)), a, face);
-					hits.Add(new ControllerColliderHit { controller = this, collider = b.Key, gameObject = b.Key.gameObject,
-						transform = b.Key.transform, point = point, normal = Physics.With(Vector3.zero, a, positive ? -1f : 1f) });
+					hits.Add(new ControllerColliderHit { collider = b.Key, point = point, normal = Physics.With(Vector3.zero, a, positive ? -1f : 1f) });
 				}
 			}
 			Vector3 moved = lo - me.min;
 			transform.position = start + moved;
 			velocity = Time.deltaTime > 0f ? moved / Time.deltaTime : Vector3.zero;
 			isGrounded = (flags & CollisionFlags.Below) != 0;
-			foreach (ControllerColliderHit hit in hits) {
-				hit.moveDirection = motion.normalized;
-				hit.moveLength = moved.magnitude;
-				gameObject.SendToScripts("OnControllerColliderHit", hit);
-			}
+			foreach (ControllerColliderHit hit in hits) gameObject.SendToScripts("OnControllerColliderHit", hit);
 			return flags;
 		}
 
@@ -139,7 +128,7 @@ namespace UnityEngine {
 
 		/// <summary>Changes velocity only (nothing integrates it): VelocityChange adds the force, Impulse force/mass,
 		/// Acceleration force x fixed step, Force force x fixed step / mass.</summary>
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) {
 			switch (mode) {
 				case ForceMode.VelocityChange: velocity += force; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
@@ -147,8 +136,6 @@ namespace UnityEngine {
 				default: velocity += force * Time.fixedDeltaTime / mass; break;
 			}
 		}
-
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
 	}
 
 	public static class Physics {

@@ -7,14 +7,11 @@ namespace UnityEngine {
 
 	public sealed class Light : Behaviour {
 		public float intensity { get; set; } = 1f;
-		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10f;
 		public LightShadows shadows { get; set; }
 	}
 
 	public sealed class Camera : Behaviour {
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main {
@@ -33,7 +30,6 @@ namespace UnityEngine {
 
 		/// <summary>Notes the faces asked for on the cubemap.</summary>
 		public bool RenderToCubemap(Cubemap cubemap, int faceMask = 63) {
-			cubemap.renderCount++;
 			cubemap.renderedFaces.Add(faceMask);
 			return true;
 		}
@@ -42,8 +38,7 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled { get; set; } = true;
 		public Material[] materials { get; set; } = { new Material() };
-		public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { SetFirst(value); } }
-		public Material sharedMaterial { get { return material; } set { SetFirst(value); } }
+		public Material material => materials[0];
 		/// <summary>Host-settable box in the object's own space (default: the unit cube).</summary>
 		public Bounds localBounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
 
@@ -60,10 +55,6 @@ namespace UnityEngine {
 				}
 				return new Bounds((min + max) * 0.5f, max - min);
 			}
-		}
-
-		void SetFirst(Material m) {
-			if (materials.Length == 0) materials = new[] { m }; else materials[0] = m;
 		}
 
 		/// <summary>A clone gets its own material instances, as touching `materials` gives in Unity.</summary>
@@ -125,8 +116,6 @@ namespace UnityEngine {
 			pixels[i] = ToByte(color.r); pixels[i + 1] = ToByte(color.g); pixels[i + 2] = ToByte(color.b); pixels[i + 3] = ToByte(color.a);
 		}
 
-		public void Apply() { }
-
 		int Index(int x, int y) {
 			x %= width; if (x < 0) x += width;
 			y %= height; if (y < 0) y += height;
@@ -137,18 +126,15 @@ namespace UnityEngine {
 	}
 
 	public sealed class Cubemap : Texture {
-		/// <summary>What cameras rendered into it: the number of renders and each one's face mask.</summary>
-		public int renderCount;
+		/// <summary>What cameras rendered into it: each render's face mask.</summary>
 		public List<int> renderedFaces = new List<int>();
 
 		public Cubemap(int size) { width = height = size; }
 	}
 
-	/// <summary>A movie with a clock only: it runs on unscaled time while playing and stops by itself at its end
-	/// unless it loops.</summary>
+	/// <summary>A movie with a clock only: it runs on unscaled time while playing and stops by itself at its end.</summary>
 	public sealed class MovieTexture : Texture {
 		public float duration { get; set; }
-		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
 		float time;
 
@@ -168,9 +154,7 @@ namespace UnityEngine {
 
 		void Tick() {
 			time += Time.unscaledDeltaTime;
-			if (time < duration) return;
-			if (loop && duration > 0f) time %= duration;
-			else Stop();
+			if (time >= duration) Stop();
 		}
 	}
 
@@ -179,10 +163,9 @@ namespace UnityEngine {
 	}
 
 	public static class Gizmos {
-		public static Color color { get; set; } = Color.white;
-		/// <summary>Every line drawn, with the colour it was drawn in.</summary>
-		public static readonly List<(Vector3 from, Vector3 to, Color color)> lines = new List<(Vector3 from, Vector3 to, Color color)>();
+		/// <summary>Every line drawn.</summary>
+		public static readonly List<(Vector3 from, Vector3 to)> lines = new List<(Vector3 from, Vector3 to)>();
 
-		public static void DrawLine(Vector3 from, Vector3 to) { lines.Add((from, to, color)); }
+		public static void DrawLine(Vector3 from, Vector3 to) { lines.Add((from, to)); }
 	}
 }

@@ -11,7 +11,5 @@ namespace UnityEngine {
 			if (File.Exists(file + ".wav")) return AudioClip.FromWav(name, File.ReadAllBytes(file + ".wav"));
 			return null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 }

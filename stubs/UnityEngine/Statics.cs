@@ -65,7 +65,7 @@ namespace UnityEngine {
 
 	public static class QualitySettings {
 		static int level = 2;
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
+		public static void SetQualityLevel(int index) { level = index; }
 		public static int GetQualityLevel() => level;
 	}
 

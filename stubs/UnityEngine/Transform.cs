@@ -13,8 +13,8 @@ namespace UnityEngine {
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		// Setting the parent keeps the world pose, as Unity does.
-		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p, bool worldPositionStays = true) {
+		public Transform parent { get => parentT; set => SetParent(value); }
+		void SetParent(Transform p) {
 			if (p == parentT) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
@@ -22,12 +22,10 @@ namespace UnityEngine {
 			parentT?.children.Remove(this);
 			parentT = p;
 			p?.children.Add(this);
-			if (worldPositionStays) {
-				position = pos;
-				rotation = rot;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+			localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			if (gameObject.activeInHierarchy != wasActive) Engine.SyncTree(gameObject);
 		}
 		static float Div(float a, float b) => b == 0f ? a : a / b;
