@@ -39,6 +39,10 @@ public class PauseMenuTests {
 		Assert.Equal(byEscape, GameGlobals.playerDisabled);
 		Assert.True(GameGlobals.uiRoot.activeSelf && GameGlobals.player.activeSelf);
 		Assert.False(GameGlobals.uiRootPause.activeSelf);
+		Engine.PressKey(KeyCode.Escape);
+		Play.Frames(0.5f);
+		Assert.Equal(State.PAUSE, GameGlobals.mainGameState);
+		Assert.Equal(0f, Time.timeScale);
 	}
 
 	[Fact]

@@ -51,10 +51,10 @@ namespace UnityEngine {
 				fixedClock -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				try {
-					foreach (Component c in present) if (c.live && c.started) c.Call("FixedUpdate", null);
+					foreach (Component c in Array.FindAll(present, x => x.live)) if (c.live && c.started) c.Call("FixedUpdate", null);
 				} finally { Time.deltaTime = frameDelta; }
 			}
-			foreach (Component c in present)
+			foreach (Component c in Array.FindAll(present, x => x.live))
 				if (c.live && c.started) c.Call("Update", null);
 			foreach (Component c in components.ToArray())
 				if (!c.destroyed && c.gameObject.activeInHierarchy && c.IsEnabled) c.EngineUpdate();
