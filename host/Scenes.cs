@@ -188,7 +188,16 @@ public static class Scenes {
 		for (int i = 1; i <= 15; i++) {
 			LevelInfo info = Add<LevelInfo>("level_" + i.ToString("00"), root);
 			info.levelTimeMinutes = 5;
-			info.levelCowCount = 7;
+			// Later levels bring more cows, open meadows and faster dogs.
+			info.levelCowCount = 4 + i;
+			info.kuhfladenActive = i % 3 == 0;
+			info.wildschweinActive = i % 2 == 0;
+			info.gatter1Closed = i % 5 == 0;
+			info.gatter2Closed = i < 4;
+			info.gatter3Closed = i < 8;
+			info.gatter4Closed = i < 12;
+			info.dogChaseSpeed = 4f + 0.1f * (i - 1);
+			info.dogRepathTime = 2f - 0.1f * (i - 1);
 		}
 		for (int i = 1; i <= 4; i++) {
 			float x = pastureCentres[i - 1, 0], z = pastureCentres[i - 1, 1];

@@ -7,7 +7,6 @@ public class CowpatTests {
 	[Fact]
 	public void LevelsCowpatsShowAndSteppingInOneHoldsThePlayerUntilRearmed() {
 		Play.Level(3);
-		GateTests.Info(3).kuhfladenActive = true;
 		KuhfladenController cowpats = Play.Find<KuhfladenController>("kuhfladen");
 		cowpats.levelKuhfladenCount[2] = 3;
 		Assert.True(Play.Until(() => GameGlobals.mainGameState == GameGlobals.MainGameState.MAIN, 5f));

@@ -16,32 +16,28 @@ public class LevelSetupTests {
 	}
 
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void StartSetsUpTheChosenLevel(bool withPatsAndBoar) {
-		Play.Level(4);
-		LevelInfo info = Info(4);
-		info.kuhfladenActive = info.wildschweinActive = withPatsAndBoar;
-		info.gatter1Closed = true;
-		info.gatter3Closed = false;
-		info.dogChaseSpeed = 6f;
-		info.dogRepathTime = 1.5f;
-		info.levelCowCount = 9;
+	[InlineData(5, false, new[] { true, false, true, true }, "9")]
+	[InlineData(6, true, new[] { false, false, true, true }, "10")]
+	public void StartSetsUpTheChosenLevel(int level, bool withPatsAndBoar, bool[] locks, string cows) {
+		Play.Level(level);
 		Play.Frames(0.02f);
 		Transform root = GameGlobals.levelController.transform;
-		Assert.True(root.Find("level_04").gameObject.activeSelf);
-		Assert.Equal(new[] { "level_04" }, Enumerable.Range(1, 15).Select(i => "level_" + i.ToString("00")).Where(n => root.Find(n) != null));
+		string name = "level_" + level.ToString("00");
+		Assert.True(root.Find(name).gameObject.activeSelf);
+		Assert.Equal(new[] { name }, Enumerable.Range(1, 15).Select(i => "level_" + i.ToString("00")).Where(n => root.Find(n) != null));
 		Assert.Equal(withPatsAndBoar, root.Find("kuhfladen") != null);
 		Assert.Equal(withPatsAndBoar, root.Find("wildschwein") != null);
-		Assert.Equal(new[] { true, true, false, true }, Enumerable.Range(1, 4).Select(i => At<Gatter>("gatter_weide" + i).isLocked));
-		Assert.Equal(new[] { true, true, false, true }, Enumerable.Range(1, 4).Select(i => At<GatterIcon>("gatter_icon" + i).isLocked));
+		Assert.Equal(locks, Enumerable.Range(1, 4).Select(i => At<Gatter>("gatter_weide" + i).isLocked));
+		Assert.Equal(locks, Enumerable.Range(1, 4).Select(i => At<GatterIcon>("gatter_icon" + i).isLocked));
 		HudDisplay hud = GameGlobals.hudDisplay;
-		Assert.Equal(new[] { false, true, false }, new[] { hud.gatter2Open, hud.gatter3Open, hud.gatter4Open });
+		Assert.Equal(locks.Skip(1).Select(locked => !locked), new[] { hud.gatter2Open, hud.gatter3Open, hud.gatter4Open });
+		LevelInfo info = Info(level);
 		for (int i = 1; i <= 4; i++) {
 			DogController dog = At<DogController>("dog_weide_" + i);
-			Assert.Equal(new[] { 6f, 1.5f }, new[] { dog.dogChaseSpeed, dog.dogRepathTime });
+			Assert.Equal(new[] { info.dogChaseSpeed, info.dogRepathTime }, new[] { dog.dogChaseSpeed, dog.dogRepathTime });
 		}
-		Assert.Equal("9", hud.cowCount);
+		Assert.True(info.dogChaseSpeed > 4f && info.dogRepathTime < 2f);
+		Assert.Equal(cows, hud.cowCount);
 		Assert.Equal("5:00", hud.gameTime);
 	}
 
