@@ -89,7 +89,7 @@ public static class Scenes {
 			for (int py = 0; py < 20; py++) {
 				// RoomInfo reads the maps mirrored in x and flipped in z; this is the inverse.
 				float x = 100 - (px + 0.5f) * 5;
-				float z = ((20 - py) % 20 + 0.5f) * 5;
+				float z = (19 - py + 0.5f) * 5;
 				roomInfo.undergroundMap.SetPixel(px, py, new Color(0, 0, 0, 112 / 255f));
 				roomInfo.weidenInfoMap.SetPixel(px, py, new Color(0, 0, 0, 4 * (int)PastureAt(x, z) / 255f));
 			}

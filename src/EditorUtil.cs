@@ -24,6 +24,7 @@ public static class EditorUtil
 		obbExtents = 0.5f * Vector3.one;
 		
 		Bounds bounds = new Bounds(Vector3.zero, Vector3.zero);
+		bool hasBounds = false;
 		
 		
 		
@@ -46,7 +47,11 @@ public static class EditorUtil
 				if (renderers[i] == null)
 					continue;
 				
-				bounds.Encapsulate(renderers[i].bounds);
+				if (hasBounds)
+					bounds.Encapsulate(renderers[i].bounds);
+				else
+					bounds = renderers[i].bounds;
+				hasBounds = true;
 				
 			}
 		}

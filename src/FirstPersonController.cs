@@ -468,7 +468,7 @@ public class FirstPersonController : MonoBehaviour {
 		
 		// Deflect Horizontal Force on Controller Collider
 		m_wallContact = false;
-		if (m_predictedPos.x != m_transform.position.x || (m_predictedPos.z != m_transform.position.z) && m_externalForce != Vector3.zero) {
+		if ((m_predictedPos.x != m_transform.position.x || m_predictedPos.z != m_transform.position.z) && m_externalForce != Vector3.zero) {
 			DeflectHorizontalForce();
 		}
 	}

@@ -215,6 +215,7 @@ public class HudDisplay : MonoBehaviour
 			this.questMode = 0;
 			this.questBox.SetActive(false);
 			this.stopQuestTextNow = false;
+			this.showQuestText = false;
 		}
 		if (this.questMode == 0)
 		{

@@ -225,11 +225,11 @@ public class MIVEZOAudioSource : MonoBehaviour
 			if (audioSourceObj != null)
 			{
 				UnityEngine.Object.Destroy(audioSourceObj);
-				sourceIsActive = false;
-				isPlaying = false;
-				fadeVolume = 0f;
-				fadeTimer = fadeInTime;
 			}
+			sourceIsActive = false;
+			isPlaying = false;
+			fadeVolume = 0f;
+			fadeTimer = fadeInTime;
 			stopNow = false;
 		}
 		if (!sourceIsActive)
@@ -256,7 +256,7 @@ public class MIVEZOAudioSource : MonoBehaviour
 		}
 		else if (sourceIsActive)
 		{
-			if (fadeTimer > 0f)
+			if (fadeTimer >= 0f)
 			{
 				// Over fadeInTime seconds volume climbs to 1; a fadeInTime of zero divides by zero
 				// and the Min then clamps to 1.

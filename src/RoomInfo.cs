@@ -62,7 +62,7 @@ public class RoomInfo : MonoBehaviour
 			// xPos2 works out to xMax - pos.x, so the map is mirrored in X. With xMin 0, xMax 100,
 			// width 256 and pos.x 25, x = 75/100*256 = 192.
 			float xPos2 = XRANGE - xPos;
-			// zPos2 works out to pos.z - zMin. The row is then read as heigth - y, which flips Z.
+			// zPos2 works out to pos.z - zMin. The row is then read as heigth - 1 - y, which flips Z.
 			float zPos2 =  ZRANGE + (-MAP_Z_BOTTOM + pos.z);
 
 			int x = (int)( (xPos2 / XRANGE) * width);
@@ -77,7 +77,7 @@ public class RoomInfo : MonoBehaviour
 			
 			// Alpha times 256 turns it back into its byte, e.g. byte 8 gives 8.03, which truncates
 			// to 8. Only 4, 8, 12 and 16 mark a pasture.
-			int value = (int)(weidenInfoMap.GetPixel(x, heigth - y).a * 256);
+			int value = (int)(weidenInfoMap.GetPixel(x, heigth - 1 - y).a * 256);
 			if (value == 4) {
 				return GameGlobals.Weide.WEIDE1;
 			} else if (value == 8) {
@@ -113,7 +113,7 @@ public class RoomInfo : MonoBehaviour
 			if (y >= heigth) y = heigth - 1;
 			if (y < 0) y = 0;
 			
-			int value = (int)(undergroundMap.GetPixel(x, heigth - y).a * 256);
+			int value = (int)(undergroundMap.GetPixel(x, heigth - 1 - y).a * 256);
 			value /= 16;
 			if (value == 0) {
 				// Returning here also skips the pasture lookup, so weide keeps its last value on
@@ -168,7 +168,7 @@ public class RoomInfo : MonoBehaviour
 				break;
 			}
 
-			value = (int)(weidenInfoMap.GetPixel(x, heigth - y).a * 256);
+			value = (int)(weidenInfoMap.GetPixel(x, heigth - 1 - y).a * 256);
 			if (value == 4) {
 				weide = GameGlobals.Weide.WEIDE1;
 			} else if (value == 8) {

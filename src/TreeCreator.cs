@@ -67,8 +67,8 @@ public class TreeCreator : MonoBehaviour {
 			int positionMapY = (int)((z/ZRANGE)*plant_position_map_height);
 			// Only pixels whose alpha is exactly 1 accept a tree.
 			if (plant_position_map.GetPixel(plant_position_map_width - positionMapX,plant_position_map_height - positionMapY).a == 1) {
-				// Equals x - MAP_X_RIGHT; with the defaults, x in 0..1000 maps to -500..500.
-				float plantPositionX = x - MAP_X_LEFT - (XRANGE);
+				// Maps x into MAP_X_LEFT..MAP_X_RIGHT.
+				float plantPositionX = x + MAP_X_LEFT;
 				// Maps z into MAP_Z_BOTTOM..MAP_Z_TOP.
 				float plantPositionZ = z + MAP_Z_BOTTOM;
 				

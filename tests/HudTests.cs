@@ -76,7 +76,6 @@ public class HudTests {
 		hud.questTextSample = sample;
 		if (variant == "stop") {
 			hud.stopQuestTextNow = true;
-			hud.showQuestText = false;
 			Play.Frames(0.02f);
 			Assert.False(Part("AnchorQuesttext").activeSelf);
 			return;

@@ -11,7 +11,7 @@ public class PastureTests {
 
 	/// <summary>Sets the alpha byte of the host's 20 x 20 map pixel under (x, z): mirrored in x, flipped in z.</summary>
 	static void Paint(Texture2D map, float x, float z, int alpha) {
-		map.SetPixel((int)((100 - x) / 5), 20 - (int)(z / 5), new Color(0, 0, 0, alpha / 255f));
+		map.SetPixel((int)((100 - x) / 5), 19 - (int)(z / 5), new Color(0, 0, 0, alpha / 255f));
 	}
 
 	[Fact]

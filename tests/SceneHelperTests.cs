@@ -27,8 +27,10 @@ public static class Mini {
 }
 
 public class SceneHelperTests {
-	[Fact]
-	public void TreesGrowOnOpaquePixelsApartAtTheTerrainsHeight() {
+	[Theory]
+	[InlineData(-50f)]
+	[InlineData(0f)]
+	public void TreesGrowOnOpaquePixelsApartAtTheTerrainsHeight(float left) {
 		TreeCreator creator = null;
 		Mini.Scene(() => {
 			Texture2D map = new Texture2D(4, 4);
@@ -41,8 +43,10 @@ public class SceneHelperTests {
 			creator.plant_position_map = map;
 			creator.treePrefabs = new[] { Scenes.Make("pine") };
 			creator.terrain = terrain;
-			creator.MAP_X_LEFT = creator.MAP_Z_BOTTOM = -50;
-			creator.MAP_X_RIGHT = creator.MAP_Z_TOP = 50;
+			creator.MAP_X_LEFT = left;
+			creator.MAP_X_RIGHT = left + 100;
+			creator.MAP_Z_BOTTOM = -50;
+			creator.MAP_Z_TOP = 50;
 			creator.MAX_TREES = 12;
 			creator.minDistance = 6;
 		});
@@ -51,9 +55,9 @@ public class SceneHelperTests {
 		Assert.Equal(12, trees.Length);
 		foreach (Transform t in trees) {
 			Vector3 p = t.position;
-			// Pixel column 1 is read for x in 25..50 (the map is mirrored); the ground rises 10 m from x -50 to 50.
-			Assert.InRange(p.x, 25f, 50f);
-			Assert.Equal(5f + (p.x + 50f) / 10f - 0.2f, p.y, 3);
+			// Pixel column 1 is read for the last quarter of the map (it is mirrored); the ground rises 10 m across it.
+			Assert.InRange(p.x, left + 75f, left + 100f);
+			Assert.Equal(5f + (p.x - left) / 10f - 0.2f, p.y, 3);
 			Assert.Equal("pine", t.name);
 			Assert.All(trees.Where(o => o != t), o => Assert.True(Vector2.Distance(new Vector2(p.x, p.z), new Vector2(o.position.x, o.position.z)) >= 6f));
 		}
@@ -136,6 +140,11 @@ public class SceneHelperTests {
 		// The box's own x axis lies along world z after the 90 degree turn.
 		foreach (Vector3 p in Gizmos.lines.SelectMany(l => new[] { l.from, l.to }))
 			Assert.True(new Vector3(Mathf.Abs(p.x - 10), Mathf.Abs(p.y - 5), Mathf.Abs(p.z)) == new Vector3(0.5f, 0.5f, 2f));
+		// Renderers away from the pivot: the box holds them alone, not the pivot too.
+		plank.transform.localPosition = new Vector3(3, 0, 0);
+		EditorUtil.CalcOBB(crate, out center, out extents);
+		Assert.Equal(new Vector3(3, 0, 0), center);
+		Assert.Equal(new Vector3(2, 0.5f, 0.5f), extents);
 	}
 
 	[Fact]

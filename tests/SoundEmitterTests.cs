@@ -42,6 +42,15 @@ public class SoundEmitterTests {
 		Play.Frames(0.1f);
 		Assert.True(s.audioSourceObj == null);
 		Assert.False(s.isPlaying || s.sourceIsActive);
+		// A loop asked for out of range waits there; a stop then still holds when the camera returns.
+		s.playNow = true;
+		cam.position = new Vector3(0, 0, -20);
+		Play.Frames(0.1f);
+		Assert.True(s.sourceIsActive);
+		s.stopNow = true;
+		cam.position = new Vector3(0, 0, 20);
+		Play.Frames(0.1f);
+		Assert.False(s.isPlaying || s.sourceIsActive);
 	}
 
 	[Theory]
@@ -68,7 +77,8 @@ public class SoundEmitterTests {
 	public void BusVolumeAppliesAndAMutedBusSilencesWithoutStopping() {
 		Mini.Scene();
 		MIVEZOAudioSource s = Emitter(20, loop: true);
-		s.fadeInTime = 0.01f;
+		// Zero turns the fade-in off: full volume at once.
+		s.fadeInTime = 0f;
 		MasterAudio.busControl.busVolumes = new[] { new BusVolume { busId = MasterAudio.BUSNAME.SFX, busVolume = 0.5f } };
 		MasterAudio.masterAudioController.soundFXMasterVolume = 0.8f;
 		Play.Frames(0.2f);

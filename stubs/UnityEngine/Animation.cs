@@ -24,12 +24,14 @@ namespace UnityEngine {
 
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
-		/// <summary>Stops every other clip and plays this one from the start; false when there is no such clip.</summary>
+		/// <summary>Stops every other clip and plays this one, from the start unless it is already playing; false when there is no such clip.</summary>
 		public bool Play(string name) {
 			AnimationState s = this[name];
 			if (s == null) return false;
+			float time = s.playing ? s.time : 0f;
 			Stop();
 			s.playing = true;
+			s.time = time;
 			return true;
 		}
 
