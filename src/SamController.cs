@@ -67,7 +67,7 @@ public class SamController : MonoBehaviour {
 		if (mode == Mode.IDLE) {
 			// Idle ignores talking, so TALK is only reached when another mode ends while the
 			// player is talking.
-			if (GameGlobals.playerJumping || GameGlobals.playerWalking || GameGlobals.playerRunning) {
+			if (GameGlobals.playerJumping || (GameGlobals.playerWalking || GameGlobals.playerRunning) && !GameGlobals.playerWalkingInDeepWater && !GameGlobals.playerDisabled && !GameGlobals.playerCantMove) {
 				switchMode ();
 			}
 			else if (!samAnimation.isPlaying) {
