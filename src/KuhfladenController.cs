@@ -34,98 +34,98 @@ public class KuhfladenController : MonoBehaviour
 		// With a count of 3 that makes 12 slots.
 		this.kuhfladenPosList = new Vector3[this.levelKuhfladenCount[GameGlobals.levelIndex] * 4];
 		this.levelIndex = GameGlobals.levelIndex;
-		int num = this.levelKuhfladenCount[GameGlobals.levelIndex];
+		int count = this.levelKuhfladenCount[GameGlobals.levelIndex];
 		this.kuhfladenWeide1 = new GameObject[this.weide1.childCount];
 		this.kuhfladenWeide2 = new GameObject[this.weide2.childCount];
 		this.kuhfladenWeide3 = new GameObject[this.weide3.childCount];
 		this.kuhfladenWeide4 = new GameObject[this.weide4.childCount];
-		int num2 = 0;
+		int childIndex = 0;
 		// All children start hidden. The renderer flag is then used as the "already chosen" marker
 		// for the random pick below.
-		foreach (Transform transform in this.weide1)
+		foreach (Transform child in this.weide1)
 		{
-			this.kuhfladenWeide1[num2] = transform.gameObject;
-			transform.gameObject.SetActive(false);
-			transform.gameObject.renderer.enabled = false;
-			num2++;
+			this.kuhfladenWeide1[childIndex] = child.gameObject;
+			child.gameObject.SetActive(false);
+			child.gameObject.renderer.enabled = false;
+			childIndex++;
 		}
-		num2 = 0;
-		foreach (Transform transform2 in this.weide2)
+		childIndex = 0;
+		foreach (Transform child in this.weide2)
 		{
-			this.kuhfladenWeide2[num2] = transform2.gameObject;
-			transform2.gameObject.SetActive(false);
-			transform2.gameObject.renderer.enabled = false;
-			num2++;
+			this.kuhfladenWeide2[childIndex] = child.gameObject;
+			child.gameObject.SetActive(false);
+			child.gameObject.renderer.enabled = false;
+			childIndex++;
 		}
-		num2 = 0;
-		foreach (Transform transform3 in this.weide3)
+		childIndex = 0;
+		foreach (Transform child in this.weide3)
 		{
-			this.kuhfladenWeide3[num2] = transform3.gameObject;
-			transform3.gameObject.SetActive(false);
-			transform3.gameObject.renderer.enabled = false;
-			num2++;
+			this.kuhfladenWeide3[childIndex] = child.gameObject;
+			child.gameObject.SetActive(false);
+			child.gameObject.renderer.enabled = false;
+			childIndex++;
 		}
-		num2 = 0;
-		foreach (Transform transform4 in this.weide4)
+		childIndex = 0;
+		foreach (Transform child in this.weide4)
 		{
-			this.kuhfladenWeide4[num2] = transform4.gameObject;
-			transform4.gameObject.SetActive(false);
-			transform4.gameObject.renderer.enabled = false;
-			num2++;
+			this.kuhfladenWeide4[childIndex] = child.gameObject;
+			child.gameObject.SetActive(false);
+			child.gameObject.renderer.enabled = false;
+			childIndex++;
 		}
 		int i = 0;
-		int num3 = 0;
+		int posIndex = 0;
 		// Picks again until enough distinct children are chosen. This never ends if a pasture has
 		// fewer children than the count.
-		while (i < num)
+		while (i < count)
 		{
-			int num4 = UnityEngine.Random.Range(0, this.kuhfladenWeide1.Length);
-			if (!this.kuhfladenWeide1[num4].renderer.enabled)
+			int pick = UnityEngine.Random.Range(0, this.kuhfladenWeide1.Length);
+			if (!this.kuhfladenWeide1[pick].renderer.enabled)
 			{
-				this.kuhfladenWeide1[num4].SetActive(true);
-				this.kuhfladenWeide1[num4].renderer.enabled = true;
-				this.kuhfladenPosList[num3] = this.kuhfladenWeide1[num4].transform.position;
+				this.kuhfladenWeide1[pick].SetActive(true);
+				this.kuhfladenWeide1[pick].renderer.enabled = true;
+				this.kuhfladenPosList[posIndex] = this.kuhfladenWeide1[pick].transform.position;
 				i++;
-				num3++;
+				posIndex++;
 			}
 		}
 		i = 0;
-		while (i < num)
+		while (i < count)
 		{
-			int num5 = UnityEngine.Random.Range(0, this.kuhfladenWeide2.Length);
-			if (!this.kuhfladenWeide2[num5].renderer.enabled)
+			int pick = UnityEngine.Random.Range(0, this.kuhfladenWeide2.Length);
+			if (!this.kuhfladenWeide2[pick].renderer.enabled)
 			{
-				this.kuhfladenWeide2[num5].SetActive(true);
-				this.kuhfladenWeide2[num5].renderer.enabled = true;
-				this.kuhfladenPosList[num3] = this.kuhfladenWeide2[num5].transform.position;
+				this.kuhfladenWeide2[pick].SetActive(true);
+				this.kuhfladenWeide2[pick].renderer.enabled = true;
+				this.kuhfladenPosList[posIndex] = this.kuhfladenWeide2[pick].transform.position;
 				i++;
-				num3++;
+				posIndex++;
 			}
 		}
 		i = 0;
-		while (i < num)
+		while (i < count)
 		{
-			int num6 = UnityEngine.Random.Range(0, this.kuhfladenWeide3.Length);
-			if (!this.kuhfladenWeide3[num6].renderer.enabled)
+			int pick = UnityEngine.Random.Range(0, this.kuhfladenWeide3.Length);
+			if (!this.kuhfladenWeide3[pick].renderer.enabled)
 			{
-				this.kuhfladenWeide3[num6].SetActive(true);
-				this.kuhfladenWeide3[num6].renderer.enabled = true;
-				this.kuhfladenPosList[num3] = this.kuhfladenWeide3[num6].transform.position;
+				this.kuhfladenWeide3[pick].SetActive(true);
+				this.kuhfladenWeide3[pick].renderer.enabled = true;
+				this.kuhfladenPosList[posIndex] = this.kuhfladenWeide3[pick].transform.position;
 				i++;
-				num3++;
+				posIndex++;
 			}
 		}
 		i = 0;
-		while (i < num)
+		while (i < count)
 		{
-			int num7 = UnityEngine.Random.Range(0, this.kuhfladenWeide4.Length);
-			if (!this.kuhfladenWeide4[num7].renderer.enabled)
+			int pick = UnityEngine.Random.Range(0, this.kuhfladenWeide4.Length);
+			if (!this.kuhfladenWeide4[pick].renderer.enabled)
 			{
-				this.kuhfladenWeide4[num7].SetActive(true);
-				this.kuhfladenWeide4[num7].renderer.enabled = true;
-				this.kuhfladenPosList[num3] = this.kuhfladenWeide4[num7].transform.position;
+				this.kuhfladenWeide4[pick].SetActive(true);
+				this.kuhfladenWeide4[pick].renderer.enabled = true;
+				this.kuhfladenPosList[posIndex] = this.kuhfladenWeide4[pick].transform.position;
 				i++;
-				num3++;
+				posIndex++;
 			}
 		}
 		this.mode = 0;
@@ -142,11 +142,11 @@ public class KuhfladenController : MonoBehaviour
 				{
 					float x = GameGlobals.player.transform.position.x;
 					float z = GameGlobals.player.transform.position.z;
-					float x2 = this.kuhfladenPosList[i].x;
-					float z2 = this.kuhfladenPosList[i].z;
+					float cowpatX = this.kuhfladenPosList[i].x;
+					float cowpatZ = this.kuhfladenPosList[i].z;
 					// The squared distance on the ground plane is under 0.08, which means within
 					// about 0.28 units.
-					if ((x - x2) * (x - x2) + (z - z2) * (z - z2) < 0.08f)
+					if ((x - cowpatX) * (x - cowpatX) + (z - cowpatZ) * (z - cowpatZ) < 0.08f)
 					{
 						MasterAudio.sound2DPlay("kuhfladen", 1f, 0f);
 						GameGlobals.mainGame.steamworks.SetAchievement("ACH_0010_COWPAT");
@@ -173,14 +173,14 @@ public class KuhfladenController : MonoBehaviour
 		}
 		else if (this.mode == 2)
 		{
-			float x3 = GameGlobals.player.transform.position.x;
-			float z3 = GameGlobals.player.transform.position.z;
-			float x4 = this.kuhfladenPosList[this.lastKuhfladen].x;
-			float z4 = this.kuhfladenPosList[this.lastKuhfladen].z;
+			float x = GameGlobals.player.transform.position.x;
+			float z = GameGlobals.player.transform.position.z;
+			float cowpatX = this.kuhfladenPosList[this.lastKuhfladen].x;
+			float cowpatZ = this.kuhfladenPosList[this.lastKuhfladen].z;
 			// The player must move more than about 0.71 units away (squared 0.5) before the
 			// cowpats are armed again. This distance is larger than the trigger radius, so
 			// standing still does not trigger again and again.
-			if ((x3 - x4) * (x3 - x4) + (z3 - z4) * (z3 - z4) > 0.5f)
+			if ((x - cowpatX) * (x - cowpatX) + (z - cowpatZ) * (z - cowpatZ) > 0.5f)
 			{
 				this.lastKuhfladen = -1;
 				this.mode = 0;

@@ -123,22 +123,22 @@ public class MIVEZOAudioSource : MonoBehaviour
 	/// </summary>
 	public float calculateDistanceRolloff()
 	{
-		float num = 1f;
+		float rolloff = 1f;
 		// When max is not above min the fade band would be zero or negative, so the factor stays
 		// 1.
 		if (maxDistToCamera > minDistance)
 		{
-			float num2 = maxDistToCamera - minDistance;
-			float num3 = (base.transform.position - Camera.main.transform.position).magnitude;
-			num3 -= minDistance;
-			float num4 = num2 * fadeRangeMultiplier;
-			num3 -= num4;
-			num3 = Mathf.Max(0f, num3);
+			float range = maxDistToCamera - minDistance;
+			float distance = (base.transform.position - Camera.main.transform.position).magnitude;
+			distance -= minDistance;
+			float fadeRange = range * fadeRangeMultiplier;
+			distance -= fadeRange;
+			distance = Mathf.Max(0f, distance);
 			// A multiplier of zero makes this band zero, giving a NaN or infinite value.
-			num3 /= num4;
-			num = 1f - Mathf.Min(1f, num3);
+			distance /= fadeRange;
+			rolloff = 1f - Mathf.Min(1f, distance);
 		}
-		return num;
+		return rolloff;
 	}
 
 	/// <summary>
