@@ -115,13 +115,13 @@ public class HudDisplay : MonoBehaviour
 		this.showQuestText = false;
 		this.showGameOver = false;
 		this.questTextNoAutoFadeOut = false;
-		GameObject gameObject = base.transform.Find("AnchorGatter").gameObject;
-		this.gatterIcon2Open = gameObject.transform.Find("gatter2_open").gameObject;
-		this.gatterIcon2Closed = gameObject.transform.Find("gatter2_closed").gameObject;
-		this.gatterIcon3Open = gameObject.transform.Find("gatter3_open").gameObject;
-		this.gatterIcon3Closed = gameObject.transform.Find("gatter3_closed").gameObject;
-		this.gatterIcon4Open = gameObject.transform.Find("gatter4_open").gameObject;
-		this.gatterIcon4Closed = gameObject.transform.Find("gatter4_closed").gameObject;
+		GameObject anchorGatter = base.transform.Find("AnchorGatter").gameObject;
+		this.gatterIcon2Open = anchorGatter.transform.Find("gatter2_open").gameObject;
+		this.gatterIcon2Closed = anchorGatter.transform.Find("gatter2_closed").gameObject;
+		this.gatterIcon3Open = anchorGatter.transform.Find("gatter3_open").gameObject;
+		this.gatterIcon3Closed = anchorGatter.transform.Find("gatter3_closed").gameObject;
+		this.gatterIcon4Open = anchorGatter.transform.Find("gatter4_open").gameObject;
+		this.gatterIcon4Closed = anchorGatter.transform.Find("gatter4_closed").gameObject;
 		this.gatterIconDone = false;
 	}
 	private void Start()

@@ -41,12 +41,12 @@ public class IngameMenu : MonoBehaviour
 		this.m_exitCode = IngameMenu.ExitCode.None;
 		if (!this.m_initialized)
 		{
-			Transform transform = base.transform.Find("AnchorCenter");
-			this.warningQuality = transform.Find("PanelOptionsDialog/WarningQuality").GetComponent<UILabel>();
+			Transform anchorCenter = base.transform.Find("AnchorCenter");
+			this.warningQuality = anchorCenter.Find("PanelOptionsDialog/WarningQuality").GetComponent<UILabel>();
 			this.warningQuality.enabled = false;
-			this.m_uiPanelPauseDialog = transform.Find("PanelPauseDialog").GetComponent<UIPanel>();
+			this.m_uiPanelPauseDialog = anchorCenter.Find("PanelPauseDialog").GetComponent<UIPanel>();
 			this.m_pauseDialog = this.m_uiPanelPauseDialog.GetComponent<PauseDialog>();
-			this.m_uiPanelOptionsDialog = transform.Find("PanelOptionsDialog").GetComponent<UIPanel>();
+			this.m_uiPanelOptionsDialog = anchorCenter.Find("PanelOptionsDialog").GetComponent<UIPanel>();
 			this.m_optionsDialog = this.m_uiPanelOptionsDialog.GetComponent<OptionsDialog>();
 			this.m_initialized = true;
 		}
@@ -88,17 +88,17 @@ public class IngameMenu : MonoBehaviour
 		}
 		case IngameMenu.State.Options:
 		{
-			OptionsDialogAction action2;
-			if (this.m_optionsDialog.GetAction(out action2))
+			OptionsDialogAction action;
+			if (this.m_optionsDialog.GetAction(out action))
 			{
 				this.m_optionsDialog.ConsumeAction();
-				if (action2 == OptionsDialogAction.ButtonOkClicked)
+				if (action == OptionsDialogAction.ButtonOkClicked)
 				{
 					NGUITools.SetActive(this.m_uiPanelOptionsDialog.gameObject, false);
 					NGUITools.SetActive(this.m_uiPanelPauseDialog.gameObject, true);
 					this.m_state = IngameMenu.State.Pause;
 				}
-				else if (action2 == OptionsDialogAction.ButtonCancelClicked)
+				else if (action == OptionsDialogAction.ButtonCancelClicked)
 				{
 					NGUITools.SetActive(this.m_uiPanelOptionsDialog.gameObject, false);
 					NGUITools.SetActive(this.m_uiPanelPauseDialog.gameObject, true);
