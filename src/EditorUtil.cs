@@ -28,7 +28,7 @@ public static class EditorUtil
 		
 		
 		
-		Vector3 localPosition = go.transform.position;
+		Vector3 position = go.transform.position;
 		Quaternion rotation = go.transform.rotation;
 		
 		Transform parent = go.transform.parent;
@@ -58,7 +58,7 @@ public static class EditorUtil
 		
 		
 		
-		go.transform.root.position = localPosition;
+		go.transform.root.position = position;
 		go.transform.root.rotation = rotation;
 		
 		go.transform.parent = parent;

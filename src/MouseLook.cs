@@ -34,17 +34,17 @@ public class MouseLook : MonoBehaviour  {
 		float invert = Settings.invertMouseAxis ? -1 : 1;
 		// Settings.mouseSensitivityFactor is divided by 4, so a factor of 4 gives a multiplier of
 		// 1 and a factor of 2 halves the turn speed.
-		float invertedTime = Settings.mouseSensitivityFactor / 4;
+		float sensitivity = Settings.mouseSensitivityFactor / 4;
 
 		if (axes == RotationAxes.MouseXAndY)
 		{
 			// Yaw is read back from the transform each frame, so only the pitch is accumulated in
 			// rotationY.
-			float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX * invertedTime;
+			float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX * sensitivity;
 		
 			rotationX = Mathf.Clamp (rotationX, minimumX, maximumX);
 
-			rotationY += Input.GetAxis("Mouse Y") * sensitivityY * invertedTime * invert;
+			rotationY += Input.GetAxis("Mouse Y") * sensitivityY * sensitivity * invert;
 			rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 		
 			// Pitch is negated so that moving the mouse up tilts the view up.
@@ -53,14 +53,14 @@ public class MouseLook : MonoBehaviour  {
 		else if (axes == RotationAxes.MouseX)
 		{
 			// In this mode the clamp limits the per-frame turn, not the absolute yaw.
-			float rotationX = Input.GetAxis("Mouse X") * sensitivityX * invertedTime;
+			float rotationX = Input.GetAxis("Mouse X") * sensitivityX * sensitivity;
 			rotationX = Mathf.Clamp (rotationX, minimumX, maximumX);
 		
 			transform.Rotate(0, rotationX, 0);
 		}
 		else
 		{
-			rotationY += Input.GetAxis("Mouse Y") * sensitivityY * invertedTime * invert;
+			rotationY += Input.GetAxis("Mouse Y") * sensitivityY * sensitivity * invert;
 			rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 		
 			transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0);

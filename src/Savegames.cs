@@ -40,7 +40,7 @@ public static class Savegames {
 		m_fileList = new string[NUM_SAVEGAMES];
 
 		for (int n = 0; n < NUM_SAVEGAMES; n++) {
-			string	savegameFilename = GetSavegameFilenameForDay(n);
+			string	savegameFilename = GetSavegameFilename(n);
 			if (File.Exists(savegameFilename)) {
 				m_fileList[n] = savegameFilename;
 			} else {
@@ -53,15 +53,15 @@ public static class Savegames {
 	/// Returns 0 on success, -99 for an index outside 0 to 14, -1 for a missing file, -2 for a bad
 	/// checksum, and -3 for a read error.
 	/// </summary>
-	public static	int	Load(int dayIndex) {
-		if (dayIndex < 0 || dayIndex > NUM_SAVEGAMES - 1) {
+	public static	int	Load(int savegameIndex) {
+		if (savegameIndex < 0 || savegameIndex > NUM_SAVEGAMES - 1) {
 			return	-99;
 		}
 		
-		string	filename = GetSavegameFilenameForDay(dayIndex);
+		string	filename = GetSavegameFilename(savegameIndex);
 		if (!File.Exists(filename)) {
 			Debug.LogError("Unable to load savegame '" + filename + "': FILE NOT FOUND!");
-			m_fileList[dayIndex] = string.Empty;
+			m_fileList[savegameIndex] = string.Empty;
 			return	-1;
 		}
 
@@ -93,12 +93,12 @@ public static class Savegames {
 	/// Returns 0 on success, -99 for a bad index, -1 if the write fails, and -2 if the checksum
 	/// can't be appended. The cache is only updated on success.
 	/// </summary>
-	public static	int	Save(int dayIndex) {
-		if (dayIndex < 0 || dayIndex > NUM_SAVEGAMES - 1) {
+	public static	int	Save(int savegameIndex) {
+		if (savegameIndex < 0 || savegameIndex > NUM_SAVEGAMES - 1) {
 			return	-99;
 		}
 		
-		string	filename = GetSavegameFilenameForDay(dayIndex);
+		string	filename = GetSavegameFilename(savegameIndex);
 		try {
 			using (FileStream		fileStream = new FileStream(filename, FileMode.Create)) {
 				using (BinaryWriter	binaryWriter = new BinaryWriter(fileStream)) {
@@ -117,15 +117,15 @@ public static class Savegames {
 			return	-2;
 		}
 
-		Debug.Log("day index: " + dayIndex);
+		Debug.Log("day index: " + savegameIndex);
 		Debug.Log("name: " + filename);
 
-		m_fileList[dayIndex] = filename;
+		m_fileList[savegameIndex] = filename;
 
 		return	0;
 	}
 
-	private static	string	GetSavegameFilenameForDay(int savegameIndex) {
+	private static	string	GetSavegameFilename(int savegameIndex) {
 		// turn 0 into 01 and 14 into 15, then build the filename
 		return m_directory + "savegame" + (savegameIndex + 1).ToString("00") + ".sav";
 	}

@@ -72,7 +72,7 @@ public class TreeCreator : MonoBehaviour {
 				// Maps z into MAP_Z_BOTTOM..MAP_Z_TOP.
 				float plantPositionZ = z + MAP_Z_BOTTOM;
 				
-				bool tooClose = true;
+				bool farEnough = true;
 					
 				if(i>0)
 				{
@@ -82,12 +82,12 @@ public class TreeCreator : MonoBehaviour {
 						// grows quadratically.
 						if(Vector2.Distance(new Vector2(plantPositionX,plantPositionZ), positions[j]) < minDistance)
 						{
-							tooClose = false;
+							farEnough = false;
 						}
 					}
 				}
 				
-				if(tooClose)
+				if(farEnough)
 				{
 					positions[i] = new Vector2(plantPositionX,plantPositionZ);
 			
