@@ -43,8 +43,8 @@ public class TextureOffsetAnimator : MonoBehaviour
 		pos = new Vector2[xFrames*yFrames];
 		// Half of the unused part of a cell, which centres a smaller frame. For example, 4 columns
 		// at size 0.5 give 0.25*0.5/2 = 0.0625.
-		xoffset = (System.Convert.ToSingle(1)/xFrames*(1-1*xFrameSize))/2;
-		yoffset = (System.Convert.ToSingle(1)/yFrames*(1-1*yFrameSize))/2;
+		xoffset = (1f/xFrames*(1-xFrameSize))/2;
+		yoffset = (1f/yFrames*(1-yFrameSize))/2;
 		//Create a material instance, scale the tiling to...erm...tile...based on the spitsheet-cell count
 		renderer.materials[matIndex].mainTextureScale = new Vector2(1f / xFrames * xFrameSize, 1f/ yFrames * yFrameSize);
 		

@@ -41,8 +41,8 @@ public class TextureOffsetAnimatorBump : MonoBehaviour
 		}
 		
 		pos = new Vector2[xFrames*yFrames];
-		xoffset = (System.Convert.ToSingle(1)/xFrames*(1-1*xFrameSize))/2;
-		yoffset = (System.Convert.ToSingle(1)/yFrames*(1-1*yFrameSize))/2;
+		xoffset = (1f/xFrames*(1-xFrameSize))/2;
+		yoffset = (1f/yFrames*(1-yFrameSize))/2;
 		
 		//Scale main tiling and the bumpmap to fit the spritesheet
 		renderer.materials[0].mainTextureScale = new Vector2(1f/xFrames*xFrameSize, 1f/yFrames*yFrameSize);

@@ -30,7 +30,7 @@ public class VocalManager : MonoBehaviour {
 		vocalsIDs = new string[1];
 		for (int i=0; i<vocalsIDs.Length; i++) {
 			// Clip file names are the enum names, so renaming an entry needs renaming its file.
-			VocalSample s = (VocalSample)(VocalSample.ID_INTRO_OFFICE_01 + i);
+			VocalSample s = VocalSample.ID_INTRO_OFFICE_01 + i;
 			vocalsIDs[i] = s.ToString();
 		}
 		
