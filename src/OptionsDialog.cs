@@ -27,8 +27,28 @@ public class OptionsDialog : MonoBehaviour {
 		QualitySettings.SetQualityLevel((int)value);
 	}
 
+	public	void	OnObjectDetailChanged(ObjectDetail value) {
+		Settings.objectDetail = value;
+	}
+
+	public	void	OnShadowQualityChanged(ShadowQuality value) {
+		Settings.shadowQuality = value;
+	}
+
+	public	void	OnReflectionsQualityChanged(ReflectionsQuality value) {
+		Settings.reflectionsQuality = value;
+	}
+
 	public	void	OnBrightnessChanged(float value) {
 		Settings.brightness = value;
+	}
+
+	public	void	OnMouseSensitivityChanged(float value) {
+		Settings.mouseSensitivity = value;
+	}
+
+	public	void	OnInvertMouseChanged(bool value) {
+		Settings.invertMouseAxis = value;
 	}
 
 	private	OptionsDialogAction		m_action;

@@ -56,6 +56,11 @@ public class PauseMenuTests {
 		OptionsDialog options = Play.Find<OptionsDialog>("PanelOptionsDialog");
 		options.OnGraphicsQualityChanged(GraphicsQuality.High);
 		options.OnBrightnessChanged(0.2f);
+		options.OnMouseSensitivityChanged(0.9f);
+		options.OnInvertMouseChanged(true);
+		options.OnObjectDetailChanged(ObjectDetail.High);
+		options.OnShadowQualityChanged(ShadowQuality.Low);
+		options.OnReflectionsQualityChanged(ReflectionsQuality.High);
 		Play.Frames(0.05f);
 		Assert.True(warning.enabled);
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -65,8 +70,18 @@ public class PauseMenuTests {
 		Assert.True(Page("PanelPauseDialog").activeSelf);
 		Assert.False(Page("PanelOptionsDialog").activeSelf);
 		Settings.brightness = 0.9f;
+		Settings.mouseSensitivity = 0.5f;
+		Settings.invertMouseAxis = false;
+		Settings.objectDetail = ObjectDetail.Medium;
+		Settings.shadowQuality = ShadowQuality.Medium;
+		Settings.reflectionsQuality = ReflectionsQuality.Low;
 		Assert.True(Settings.Load());
 		Assert.Equal(0.2f, Settings.brightness);
+		Assert.Equal(0.9f, Settings.mouseSensitivity);
+		Assert.True(Settings.invertMouseAxis);
+		Assert.Equal(ObjectDetail.High, Settings.objectDetail);
+		Assert.Equal(ShadowQuality.Low, Settings.shadowQuality);
+		Assert.Equal(ReflectionsQuality.High, Settings.reflectionsQuality);
 
 		Play.Find<PauseDialog>("PanelPauseDialog").OnButtonOptionsClicked();
 		Play.Frames(0.05f);
